@@ -526,7 +526,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 		}
 	}
 
-	public static IEnumerator PostTrophies(string sTrophies,float fSecondsToWait) {
+	public static IEnumerator PostTrophies(string sTrophies,float fSecondsToWait=0) {
 		yield return 0;
 		yield return new WaitForSeconds (fSecondsToWait);
 		while (InTrophyPosting) {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The ball that BallLevelSetter sits beside.
+/// </summary>
+public class Ball : MonoBehaviour {
+}
