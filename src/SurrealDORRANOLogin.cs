@@ -501,6 +501,8 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 		if (Social.localUser.userName != null && Social.localUser.userName != string.Empty) {
 			StartCoroutine (PostChatMessage (" started his mobile pet rescue quest!"));
 			GooglePlayAuthenticated = true;
+			Subscriber = SubscriptionStore.IsSubscribed (Social.localUser.userName);
+			SubscriptionStatusChecked = true;
 		} else {
 			Debug.LogWarning ("Not sure if authenticated name is " + Social.localUser.userName + " at " + DateTime.Now);
 		}
