@@ -57,6 +57,7 @@ public class LastAchievementSetter : MonoBehaviour {
         }
         if (bGiveSheepDog)
         {
+            StartCoroutine(SurrealDORRANOLogin.AwardDORRANOPet("sheepdog", 1f, this));
         }
     }
 	
