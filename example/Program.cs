@@ -6,7 +6,7 @@ using UnityEngine;
 /// frames and prints the screen. Usage: level [--click label]; the click is the device's touch on a GUI button.
 /// </summary>
 public static class Program {
-	const int iFrames = 300;
+	const int iFrames = 280;
 
 	public static void Main (string[] args) {
 		Scene.Build (int.Parse (args [0]));
