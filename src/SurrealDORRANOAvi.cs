@@ -46,7 +46,7 @@ public class SurrealDORRANOAvi : MonoBehaviour {
 #endif
             if (SurrealDORRANOLogin.DORRANOPlayer && sTestAvi != null && sTestAvi != string.Empty)
         {
-            string sURL = "http://api.rewards.example/rewards/getAvatarByGPN/" + sTestAvi;
+            string sURL = "http://api.rewards.example/rewards/getAvatarByGPN/" + System.Uri.EscapeDataString(sTestAvi);
             WWW www = new WWW(sURL);
             while (!www.isDone)
             {
@@ -70,6 +70,7 @@ public class SurrealDORRANOAvi : MonoBehaviour {
                 {
                     Debug.LogWarning("avi texture was empty or null at " + System.DateTime.Now);
                 }
+                www.Dispose();
         }
         }
     }

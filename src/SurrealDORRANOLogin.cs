@@ -214,6 +214,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
                     Debug.LogWarning("Updated chat for " + ourDORRANOUserInfo.deviceID + " at " + DateTime.Now);
                 }
             }
+            www.Dispose ();
         }
         InChatPosting=false;
     }
@@ -222,7 +223,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
     public static IEnumerator DetermineDORRANOStatus() {
         yield return 0;
         if (DORRANOPlayer==true) {
-            string sTestAvi = Social.Active.localUser.userName;
+            string sTestAvi = Uri.EscapeDataString (Social.Active.localUser.userName);
             string sURL="http://api.petrescue.example/rewards/screenNameFromGPN/"+sTestAvi;
             Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
             UnityWebRequest www = UnityWebRequest.Get (sURL);
@@ -247,11 +248,11 @@ public class SurrealDORRANOLogin : MonoBehaviour {
                         Debug.LogWarning ("Found " + ourDORRANOUserInfo.screenName + " from " + Social.Active.localUser.userName + " at " + DateTime.Now);
                         sURL = "http://api.petrescue.example/rewards/getMPRRound/" + sTestAvi;
                         WWW wRoundCheck = new WWW (sURL);
+                        Debug.LogWarning ("Waiting to receive round at " + DateTime.Now);
+                        while (!wRoundCheck.isDone) {
+                            yield return 0;
+                        }
                         if (wRoundCheck.error == null) {
-                            Debug.LogWarning ("Waiting to receive round at " + DateTime.Now);
-                            while (!wRoundCheck.isDone) {
-                                yield return 0;
-                            }
                             Debug.LogWarning ("received round info of " + wRoundCheck.text + " at " + DateTime.Now);
                             string sRound = wRoundCheck.text;
                             int iRound = -1;
@@ -263,9 +264,11 @@ public class SurrealDORRANOLogin : MonoBehaviour {
                         } else {
                             Debug.LogWarning ("Couldn't get round for " + ourDORRANOUserInfo.screenName + " at " + DateTime.Now);
                         }
+                        wRoundCheck.Dispose ();
                     }
                 }
             }
+            www.Dispose ();
         }
     }
 
@@ -303,12 +306,14 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 						caller.StartCoroutine (SurrealDORRANOLogin.PostChatMessage("earned a "+ourDORRANOResponse.possessionDescription+" for finishing a set in prestige level "+PetRound));
 						PlayerPrefs.SetInt (possessionGroupCode, PetRound);
                         PlayerPrefs.SetString(sKey, "yes");
+                        www.Dispose ();
                         yield break;
 					default:
 						Debug.LogWarning ("failed to grant possession " + possessionGroupCode + " at " + DateTime.Now);
 					break;
 				}
             }
+            www.Dispose ();
         }
     }
 
@@ -345,6 +350,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 					Debug.LogWarning ("Failed to update key " + key + " for screenname " + Social.localUser.userName + " at " + DateTime.Now);
 				}
 			}
+			www.Dispose ();
 		}
 	}
 
@@ -384,6 +390,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 					Debug.LogWarning ("got value of " + ourDORRANOResponse.value + " for key " + key + " for screenname " + Social.localUser.userName + " at " + DateTime.Now);
 				}
 			}
+			www.Dispose ();
 		}
 	}
 
@@ -436,6 +443,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 
 				}
 			}
+			www.Dispose ();
 		}
 	}
         
@@ -476,6 +484,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 					Debug.LogWarning ("couldnt reset levels at " + DateTime.Now);
 				}
 			}
+			www.Dispose ();
 		}
 		ResettingLevels = false;
     }
@@ -562,9 +571,11 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 				Debug.LogWarning (www.downloadHandler.text + " at " + DateTime.Now);
 				DORRANOResponse ourDORRANOResponse = JsonUtility.FromJson<DORRANOResponse> (www.downloadHandler.text);
 				if (ourDORRANOResponse.result.ToLower().Contains("success")==false) {
+					Debug.LogWarning ("cant award trophies " + sTrophies + " for " + ourDORRANOUserInfo.deviceID + " at " + DateTime.Now);
 				} else {
 				}
 			}
+			www.Dispose ();
 		}
 		InTrophyPosting = false;
 	}

@@ -43,6 +43,11 @@ namespace UnityEngine.Networking {
 			return operation;
 		}
 
+		/// <summary>Releases the request; its response can't be read after.</summary>
+		public void Dispose () {
+			request.Dispose ();
+		}
+
 		async Task Run () {
 			try {
 				HttpResponseMessage response = await client.SendAsync (request);
@@ -79,6 +84,11 @@ namespace UnityEngine {
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
+
+		/// <summary>Releases the downloaded bytes; text and texture can't be read after.</summary>
+		public void Dispose () {
+			bytes = null;
+		}
 		public string text { get { return Encoding.UTF8.GetString (bytes); } }
 
 		/// <summary>The downloaded PNG as a texture of the size its header gives.</summary>
