@@ -89,6 +89,7 @@ namespace UnityEngine {
 		public void Dispose () {
 			bytes = null;
 		}
+
 		public string text { get { return Encoding.UTF8.GetString (bytes); } }
 
 		/// <summary>The downloaded PNG as a texture of the size its header gives.</summary>
