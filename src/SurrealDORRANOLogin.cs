@@ -152,7 +152,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
         public string result;
     }
 
-    public static string SendReady(string source,out byte[] bb) {
+    public static string SendReady(string source,out byte[] btSource) {
         TripleDESCryptoServiceProvider tds = new TripleDESCryptoServiceProvider();
         MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 
@@ -162,9 +162,8 @@ public class SurrealDORRANOLogin : MonoBehaviour {
         tds.Key = btskey;
         tds.Mode = CipherMode.ECB;
         byte[] data = Encoding.UTF8.GetBytes(source);
-        bb = data;
-        string str = Convert.ToBase64String(tds.CreateEncryptor().TransformFinalBlock(data, 0, data.Length));
-        return str;
+        btSource = data;
+        return Convert.ToBase64String(tds.CreateEncryptor().TransformFinalBlock(data, 0, data.Length));
     }
 
     public static IEnumerator PostChatMessage(string sMessage) {
@@ -189,8 +188,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
             ourDORRANOUserInfo.chatRoom="mpRescueen";
             ourDORRANOUserInfo.message=sMessage;
             string sSend = JsonUtility.ToJson (ourDORRANOUserInfo);
-            byte[] bbbb;
-            string sUse = SendReady (sSend, out bbbb);
+            string sUse = SendReady (sSend, out _);
             string sURL = "http://api.petrescue.example/rewards/sendChat";
             Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
             Debug.LogWarning ("sin was " + sSend + " and sout was " + sUse + " at " + DateTime.Now);
@@ -282,8 +280,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
             ourDORRANOUserInfo.possessionGroup = possessionGroupCode;
 
             string sIn = JsonUtility.ToJson (ourDORRANOUserInfo);
-            byte[] bbbb;
-            string sOut = SendReady (sIn, out bbbb);
+            string sOut = SendReady (sIn, out _);
             string sURL = "http://api.petrescue.example/rewards/awardRandomPossession";
             Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
             Debug.LogWarning ("sin was " + sIn + " and sout was " + sOut + " at " + DateTime.Now);
@@ -327,8 +324,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 			ourDORRANOUserInfo.value = value;
 
 			string sIn = JsonUtility.ToJson (ourDORRANOUserInfo);
-			byte[] bbbb;
-			string sOut = SendReady (sIn, out bbbb);
+			string sOut = SendReady (sIn, out _);
 			string sURL = "http://api.petrescue.example/rewards/userProfileSet";
 			Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
 			Debug.LogWarning ("sin was " + sIn + " and sout was " + sOut + " at " + DateTime.Now);
@@ -363,8 +359,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 			ourDORRANOUserInfo.key=key;
 
 			string sIn = JsonUtility.ToJson (ourDORRANOUserInfo);
-			byte[] bbbb;
-			string sOut = SendReady (sIn, out bbbb);
+			string sOut = SendReady (sIn, out _);
 			string sURL = "http://api.petrescue.example/rewards/userProfileGet";
 			Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
 			Debug.LogWarning ("sin was " + sIn + " and sout was " + sOut + " at " + DateTime.Now);
@@ -404,8 +399,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 			ourDORRANOUserInfo.pet = petName;
 
 			string sIn = JsonUtility.ToJson (ourDORRANOUserInfo);
-			byte[] bbbb;
-			string sOut = SendReady (sIn, out bbbb);
+			string sOut = SendReady (sIn, out _);
 			string sURL = "http://api.petrescue.example/rewards/awardPet";
 			Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
 			Debug.LogWarning ("sin was " + sIn + " and sout was " + sOut + " at " + DateTime.Now);
@@ -457,8 +451,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 			ourDORRANOUserInfo.gmt = DateTime.UtcNow.ToString ();
 
 			string sIn = JsonUtility.ToJson (ourDORRANOUserInfo);
-			byte[] bbbb;
-			string sOut = SendReady (sIn, out bbbb);
+			string sOut = SendReady (sIn, out _);
 			string sURL = "http://api.petrescue.example/rewards/mprAdvanceRound";
 			Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
 			Debug.LogWarning ("sin was " + sIn + " and sout was " + sOut + " at " + DateTime.Now);
@@ -551,8 +544,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 			ourDORRANOUserInfo.gmt = DateTime.UtcNow.ToString ();
 			ourDORRANOUserInfo.deviceID = Social.Active.localUser.userName;
 			string sIn = JsonUtility.ToJson (ourDORRANOUserInfo);
-			byte[] bbbb;
-			string sOut = SendReady (sIn, out bbbb);
+			string sOut = SendReady (sIn, out _);
 			string sURL = "http://api.petrescue.example/rewards/awardTrophy";
 			Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
 			Debug.LogWarning ("sin was " + sIn + " and sout was " + sOut + " at " + DateTime.Now);
