@@ -564,7 +564,6 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 				DORRANOResponse ourDORRANOResponse = JsonUtility.FromJson<DORRANOResponse> (www.downloadHandler.text);
 				if (ourDORRANOResponse.result.ToLower().Contains("success")==false) {
 					Debug.LogWarning ("cant award trophies " + sTrophies + " for " + ourDORRANOUserInfo.deviceID + " at " + DateTime.Now);
-				} else {
 				}
 			}
 			www.Dispose ();
