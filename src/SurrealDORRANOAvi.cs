@@ -31,7 +31,7 @@ public class SurrealDORRANOAvi : MonoBehaviour {
             AviImage.enabled = true;
         } else
         {
-        string sTestAvi = "chesstest";
+        string sPlayerName = "chesstest";
 #if UNITY_ANDROID
         if (Application.platform == RuntimePlatform.Android)
         {
@@ -40,13 +40,13 @@ public class SurrealDORRANOAvi : MonoBehaviour {
             {
                 yield return 0;
             }
-            sTestAvi = Social.localUser.userName;
-            Debug.LogWarning("Social player name is " + sTestAvi + " at " + System.DateTime.Now);
+            sPlayerName = Social.localUser.userName;
+            Debug.LogWarning("Social player name is " + sPlayerName + " at " + System.DateTime.Now);
         }
 #endif
-            if (SurrealDORRANOLogin.DORRANOPlayer && sTestAvi != null && sTestAvi != string.Empty)
+            if (SurrealDORRANOLogin.DORRANOPlayer && sPlayerName != null && sPlayerName != string.Empty)
         {
-            string sURL = "http://api.rewards.example/rewards/getAvatarByGPN/" + System.Uri.EscapeDataString(sTestAvi);
+            string sURL = "http://api.rewards.example/rewards/getAvatarByGPN/" + System.Uri.EscapeDataString(sPlayerName);
             WWW www = new WWW(sURL);
             while (!www.isDone)
             {
@@ -63,7 +63,7 @@ public class SurrealDORRANOAvi : MonoBehaviour {
                 AviImage.texture = www.texture;
                 sprity.enabled = false;
                 AviImage.enabled = true;
-                AviText.text = sTestAvi;
+                AviText.text = sPlayerName;
                 aviSaved = www.texture;
                 StartCoroutine(SurrealDORRANOLogin.DetermineDORRANOStatus());
             } else

@@ -221,8 +221,8 @@ public class SurrealDORRANOLogin : MonoBehaviour {
     public static IEnumerator DetermineDORRANOStatus() {
         yield return 0;
         if (DORRANOPlayer==true) {
-            string sTestAvi = Uri.EscapeDataString (Social.Active.localUser.userName);
-            string sURL="http://api.petrescue.example/rewards/screenNameFromGPN/"+sTestAvi;
+            string sPlayerName = Uri.EscapeDataString (Social.Active.localUser.userName);
+            string sURL="http://api.petrescue.example/rewards/screenNameFromGPN/"+sPlayerName;
             Debug.LogWarning ("url was " + sURL + " at " + DateTime.Now);
             UnityWebRequest www = UnityWebRequest.Get (sURL);
             yield return www.Send ();
@@ -244,7 +244,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
                         DORRANOPlayer = false;
                     } else {
                         Debug.LogWarning ("Found " + ourDORRANOUserInfo.screenName + " from " + Social.Active.localUser.userName + " at " + DateTime.Now);
-                        sURL = "http://api.petrescue.example/rewards/getMPRRound/" + sTestAvi;
+                        sURL = "http://api.petrescue.example/rewards/getMPRRound/" + sPlayerName;
                         WWW wRoundCheck = new WWW (sURL);
                         Debug.LogWarning ("Waiting to receive round at " + DateTime.Now);
                         while (!wRoundCheck.isDone) {
