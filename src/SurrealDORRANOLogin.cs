@@ -303,8 +303,7 @@ public class SurrealDORRANOLogin : MonoBehaviour {
 						caller.StartCoroutine (SurrealDORRANOLogin.PostChatMessage("earned a "+ourDORRANOResponse.possessionDescription+" for finishing a set in prestige level "+PetRound));
 						PlayerPrefs.SetInt (possessionGroupCode, PetRound);
                         PlayerPrefs.SetString(sKey, "yes");
-                        www.Dispose ();
-                        yield break;
+                        break;
 					default:
 						Debug.LogWarning ("failed to grant possession " + possessionGroupCode + " at " + DateTime.Now);
 					break;
